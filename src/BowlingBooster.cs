@@ -46,7 +46,7 @@ public class BowlingBooster : Entity
         StBowling = player.AddState("Bowling", BowlingUpdate, null, BowlingBegin, null);
     }
 
-    public BowlingBooster(EntityData data, Vector2 offset)
+    public BowlingBooster(EntityData data, Vector2 offset) : base(data.Position + offset)
     {
         // Radius 10, centred 2 px below the origin, matching the circle drawn in Render.
         Collider = new Circle(10f, 0f, 2f);
