@@ -88,6 +88,7 @@ public class BowlingBooster : Entity
             {
             player.maxFall = Calc.Approach(player.maxFall, 160f, 300 * Engine.DeltaTime);
             }
+            player.Speed.Y = Calc.Approach(player.Speed.Y, player.maxFall, 900 * Engine.DeltaTime);
         }
         
         if (player.varJumpTimer > 0f)

@@ -93,8 +93,7 @@ namespace Celeste
         public bool OnGround() => onGround;
         public void Jump() => (Speed.Y, varJumpSpeed, varJumpTimer) = (-105f, -105f, 0.2f);
 
-        public int AddState(string name, Func<Player, int> onUpdate, Func<Player, System.Collections.IEnumerator> coroutine,
-            Action<Player> begin, Action<Player> end)
+        public int AddState(string name, Func<Player, int> onUpdate, Delegate coroutine, Action<Player> begin, Action<Player> end)
         {
             StateMachine.States.Add((() => onUpdate(this), () => begin(this)));
             return StateMachine.States.Count - 1;

@@ -52,7 +52,7 @@ public class BowlingBoosterTests : IDisposable
         Assert.Equal((-105f, 1), (player.Speed.Y, water.TopSurface.Ripples));
         (TalkComponent.PlayerOver, Input.Talk.Pressed, Input.MoveY.Value, player.Speed.Y) = (new(), true, 1, 160);
         Frame();
-        Assert.Equal((160f, 165f), (player.Speed.Y, player.maxFall));
+        Assert.Equal((165f, 165f), (player.Speed.Y, player.maxFall));
         (Input.MoveY.Value, player.Speed.X) = (0, 0);
         Assert.Equal((Player.StNormal, 160f), (Frame(), player.maxFall));
     }
