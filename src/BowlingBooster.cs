@@ -75,8 +75,7 @@ public class BowlingBooster : Entity
 
     internal static int BowlingUpdate(Player player)
     {
-        bool onGround = player.OnGround();
-        if (!onGround)
+        if (!player.OnGround())
         {
             // Holding down while already falling at 160 or faster raises the fall cap toward 240
             // at 300 per second; otherwise it eases back to 160.
