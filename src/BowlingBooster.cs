@@ -70,7 +70,6 @@ public class BowlingBooster : Entity
         }
         cannotUseTimer = 0.45f;
         player.StateMachine.State = StBowling;
-        return;
     }
 
     internal static int BowlingUpdate(Player player)
@@ -79,7 +78,7 @@ public class BowlingBooster : Entity
         {
             // Holding down while already falling at 160 or faster raises the fall cap toward 240
             // at 300 per second; otherwise it eases back to 160.
-            if ((Input.MoveY.Value == 1 && player.Speed.Y >= 160))
+            if (Input.MoveY.Value == 1 && player.Speed.Y >= 160)
             {
                 player.maxFall = Calc.Approach(player.maxFall, 240f, 300 * Engine.DeltaTime);
             }
